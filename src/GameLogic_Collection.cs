@@ -16,7 +16,7 @@ public class GameLogic_Collection {
 
     }
 
-    public IEnumerator Init(object args)
+    public IEnumerator Init(object args = null)
     {
         yield return new WaitForEndOfFrame();
         

@@ -17,7 +17,7 @@ public class GameLogic_CollectionDetail {
 
     }
 
-    public IEnumerator Init(object args)
+    public IEnumerator Init(object args = null)
     {
         yield return new WaitForEndOfFrame();
 
@@ -184,7 +184,7 @@ public class GameLogic_CollectionDetail {
     /// Shows the artwork when it is already unlocked. Otherwise it asks through message box 7 and
     /// buys on confirm.
     /// </summary>
-    public IEnumerator ShowOrBuyIllrust(object args)
+    public IEnumerator ShowOrBuyIllrust(object args = null)
     {
         SceneController scene = SceneController.GetInstance();
         MandrakeDataModel normal_db = scene.LocalDB.MandrakeNormalData;

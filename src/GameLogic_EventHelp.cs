@@ -15,7 +15,7 @@ public class GameLogic_EventHelp {
     /// Fills the event help from the event row chosen by UI.DataID, then tells the state machine to
     /// show it.
     /// </summary>
-    public IEnumerator Init(object args)
+    public IEnumerator Init(object args = null)
     {
         yield return new WaitForEndOfFrame();
 

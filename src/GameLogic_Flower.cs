@@ -125,7 +125,7 @@ public class GameLogic_Flower
 		}
 	}
 	
-	public IEnumerator Init(object args) {
+	public IEnumerator Init(object args = null) {
 		yield return new WaitForEndOfFrame();
 		Stop = false;
 		IsHarvestReady = false;

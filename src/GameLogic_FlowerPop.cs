@@ -13,7 +13,7 @@ public class GameLogic_FlowerPop
 	public UIBehaviour_FlowerPop UI = null;
 	public bool Stop { get; set; }
 	
-	public IEnumerator Update(object args) {
+	public IEnumerator Update(object args = null) {
 		while (!Stop) {
 			yield return new WaitForEndOfFrame();
 			SceneController scene_controller = SceneController.GetInstance();

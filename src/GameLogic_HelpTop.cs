@@ -11,7 +11,7 @@ public class GameLogic_HelpTop
 	/// Shows the localized text of the EventData entry picked by UI.DataID, then tells the
 	/// PlayMaker FSM to play its show state.
 	/// </summary>
-	public IEnumerator Init(object args) {
+	public IEnumerator Init(object args = null) {
 		yield return new WaitForEndOfFrame();
 		L10n locale = Singleton<L10n>.Instance;
 		SceneController scene = SceneController.GetInstance();

@@ -11,7 +11,7 @@ public class GameLogic_MandrakeIcon
 	/// been harvested at least once. Unlocked icons also show the illustration badge, with
 	/// kIllustIcons[1] when the illustration is bought and [0] when it is not.
 	/// </summary>
-	public IEnumerator Init(object args) {
+	public IEnumerator Init(object args = null) {
 		yield return new WaitForEndOfFrame();
 		SceneController scene = SceneController.GetInstance();
 		string sprite_name = string.Empty;

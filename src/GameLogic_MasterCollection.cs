@@ -7,7 +7,7 @@ public class GameLogic_MasterCollection
 {
 	public UIBehaviour_MasterCollection UI = null;
 	
-	public IEnumerator Init(object args) {
+	public IEnumerator Init(object args = null) {
 		yield return new WaitForEndOfFrame();
 		
 		lock (Singleton<GameDataManager>.Instance.SharedLockObject) {
@@ -49,7 +49,7 @@ public class GameLogic_MasterCollection
 		}
 	}
 
-    public IEnumerator ShowOrBuyIllrust(object args)
+    public IEnumerator ShowOrBuyIllrust(object args = null)
     {
         SceneController scene = SceneController.GetInstance();
         PreferenceDataModel preference_db = scene.LocalDB.Preference;

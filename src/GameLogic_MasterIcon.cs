@@ -5,7 +5,7 @@ using Syderex;
 public class GameLogic_MasterIcon
 {
 	public UIBehaviour_MasterIcon UI = null;	
-    public IEnumerator Init(object args) {
+    public IEnumerator Init(object args = null) {
 		yield return new WaitForEndOfFrame();
 		SceneController scene = SceneController.GetInstance();
 		string sprite_name = Const.kMasterIcons[0];

@@ -8,7 +8,7 @@ public class GameLogic_MessageBox
 {
 	public UIBehaviour_MessageBox UI = null;
 	
-	public IEnumerator Init(object args) {
+	public IEnumerator Init(object args = null) {
 		yield return new WaitForEndOfFrame();
 		L10n locale = Singleton<L10n>.Instance;
 

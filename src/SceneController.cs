@@ -582,7 +582,7 @@ public sealed class SceneController :MonoBehaviour
 		msgboxQ.Enqueue(queue_data);
 	}
 
-	public void ShowMsgbox(int id, UIBehaviour_MessageBox.OnMsgboxButtonClickedEventHandler button1_event, UIBehaviour_MessageBox.OnMsgboxButtonClickedEventHandler button2_event, string custom_message = null)
+	public void ShowMsgbox(int id, UIBehaviour_MessageBox.OnMsgboxButtonClickedEventHandler button1_event, UIBehaviour_MessageBox.OnMsgboxButtonClickedEventHandler button2_event = null, string custom_message = null)
 	{
 		MessageBoxQueueData queue_data = new MessageBoxQueueData();
 		queue_data.ID = id;

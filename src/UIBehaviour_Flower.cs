@@ -59,6 +59,10 @@ public class UIBehaviour_Flower : MonoBehaviour
 	public void SetFlowerInfo(int flower_index) {
 		Components.FlowerImage.spriteName = Const.kFlowerSprites[flower_index];
 	}
+
+	public void SetFlowerInfo(FlowerStatus status) {
+		SetFlowerInfo((int)status);
+	}
 	
 	public void SetTimeInfo(int total_seconds) {
 		totalSeconds = total_seconds;
@@ -131,6 +135,8 @@ public class UIBehaviour_Flower : MonoBehaviour
 	}
 	
 	/* STRUCTURES */
+	public enum FlowerStatus { Invisible, Leaf, LadybugAndPollen, Bee, Full }
+
 	[System.Serializable]
 	public class UIComponents
 	{
