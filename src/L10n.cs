@@ -8,12 +8,22 @@ public class L10n : Singleton<L10n>
 {
 	private LocaleDataModel model;
 
-	public LocaleDataModel.LocaleCodeTraits CurrentLocale { get { return model.LocaleCode; } }
+	// Loaded on first use too: the clock's error message can come before the game's Init.
+	private LocaleDataModel Model {
+		get {
+			if (model == null) {
+				Init();
+			}
+			return model;
+		}
+	}
+
+	public LocaleDataModel.LocaleCodeTraits CurrentLocale { get { return Model.LocaleCode; } }
 
 	/// <summary>
 	/// The text of the key, or the key itself when the table has none.
 	/// </summary>
-	public string this[string key] { get { return model[key]; } }
+	public string this[string key] { get { return Model[key]; } }
 
 	public void Init() {
 		model = new LocaleDataModel { Table = Resources.Load<TextAsset>("DataTable_Locale") };
@@ -24,7 +34,7 @@ public class L10n : Singleton<L10n>
 	/// Reads set_language again, so the texts that follow are in the newly saved language.
 	/// </summary>
 	public void Reset() {
-		model.LocaleCode = (LocaleDataModel.LocaleCodeTraits)Storage.Load("set_language", (int)LanguageLevel.Default);
+		Model.LocaleCode = (LocaleDataModel.LocaleCodeTraits)Storage.Load("set_language", (int)LanguageLevel.Default);
 	}
 
 	public string Format(string key, params object[] args) {

@@ -21,7 +21,7 @@ public class ActionTests : GameTest
 	static T Widget<T>(string name) where T : Component { return new GameObject(name).AddComponent<T>(); }
 
 	[Fact]
-	public void PanelAlphaActions() {
+	public void PanelAlpha() {
 		UIPanel panel = Widget<UIPanel>("Panel");
 		Assert.Equal("done", Run(new SetUIPanelAlpha { gameObject = panel.gameObject, alpha = 0.5f }).Fsm.ActiveStateName);
 		Assert.Equal(0.5f, panel.alpha);
@@ -42,7 +42,7 @@ public class ActionTests : GameTest
 	}
 
 	[Fact]
-	public void SliderActions() {
+	public void Slider() {
 		UISlider slider = Widget<UISlider>("Slider");
 		Assert.Equal("done", Run(new SetUISlider { gameObject = slider.gameObject, slider_value = 0.6f, slider_steps = 5 }).Fsm.ActiveStateName);
 		Assert.Equal(5, slider.numberOfSteps);
@@ -55,7 +55,7 @@ public class ActionTests : GameTest
 	}
 
 	[Fact]
-	public void GridAction() {
+	public void Grid() {
 		UIGrid grid = Widget<UIGrid>("Grid");
 		grid.cellWidth = 100;
 		grid.maxPerLine = 2;
@@ -70,7 +70,7 @@ public class ActionTests : GameTest
 	}
 
 	[Fact]
-	public void ImageButtonActions() {
+	public void ImageButton() {
 		UIImageButton button = Widget<UIImageButton>("Button");
 		button.target = Widget<UISprite>("Image");
 		button.normalSprite = "btn_on";

@@ -4,11 +4,11 @@ using Xunit;
 
 public class BookTests : GameTest
 {
-	const string Book = "Collection(Clone)/", Detail = "CollectionDetail(Clone)/", Illust = "CollectionIllrust(Clone)/", Master = "CollectionMaster(Clone)/";
+	const string BookUI = "Collection(Clone)/", Detail = "CollectionDetail(Clone)/", Illust = "CollectionIllrust(Clone)/", Master = "CollectionMaster(Clone)/";
 
 	static void OpenBook() {
 		Tap("Main(Clone)/Book");
-		Assert.True(Game.WaitUntil(() => Find(Book + "NormalCount") != null && Text(Book + "NormalCount") != ""));
+		Assert.True(Game.WaitUntil(() => Find(BookUI + "NormalCount") != null && Text(BookUI + "NormalCount") != ""));
 		Game.Wait(0.5f);
 	}
 
@@ -30,38 +30,38 @@ public class BookTests : GameTest
 	}
 
 	[Fact]
-	public void BookCountsIconsAndHints() {
+	public void Book() {
 		StartGame();
 		Data.Harvested[0] = 1;
 		Data.RareHarvested[1] = 1;
 		Data.SecretHarvested[0] = 1;
 		OpenBook();
 		Assert.Null(Find("Garden(Clone)"));
-		Assert.Equal("2/30", Text(Book + "NormalCount"));
-		Assert.Equal("1/8", Text(Book + "SecretCount"));
-		Assert.Equal("0/19", Text(Book + "MasterCount"));
-		Assert.Equal("s1_icon_01_n", Sprite(Book + "Normal_01"));
-		Assert.Equal("UI_icon_illust_locked", Sprite(Book + "Normal_01/Illust"));
-		Assert.Equal("s1_icon_02_r", Sprite(Book + "Rare_02"));
-		Assert.Equal("s1_secret_icon_01_n", Sprite(Book + "Secret_01"));
-		Assert.Equal("UI_icon_empty_normal", Sprite(Book + "Normal_02"));
-		Assert.Null(Find(Book + "Normal_02/Illust"));
-		Assert.Equal("UI_icon_empty_secret", Sprite(Book + "SecretRare_01"));
+		Assert.Equal("2/30", Text(BookUI + "NormalCount"));
+		Assert.Equal("1/8", Text(BookUI + "SecretCount"));
+		Assert.Equal("0/19", Text(BookUI + "MasterCount"));
+		Assert.Equal("s1_icon_01_n", Sprite(BookUI + "Normal_01"));
+		Assert.Equal("UI_icon_illust_locked", Sprite(BookUI + "Normal_01/Illust"));
+		Assert.Equal("s1_icon_02_r", Sprite(BookUI + "Rare_02"));
+		Assert.Equal("s1_secret_icon_01_n", Sprite(BookUI + "Secret_01"));
+		Assert.Equal("UI_icon_empty_normal", Sprite(BookUI + "Normal_02"));
+		Assert.Null(Find(BookUI + "Normal_02/Illust"));
+		Assert.Equal("UI_icon_empty_secret", Sprite(BookUI + "SecretRare_01"));
 
-		Open(Book + "Normal_04", "HelpTop(Clone)");
+		Open(BookUI + "Normal_04", "HelpTop(Clone)");
 		Assert.Equal("Open line 2 to meet it.", Text("HelpTop(Clone)/Desc"));
 		TapAndWaitGone("HelpTop(Clone)", "HelpTop(Clone)");
-		Open(Book + "MasterPanel", "HelpTop(Clone)");
+		Open(BookUI + "MasterPanel", "HelpTop(Clone)");
 		Assert.Equal("Master one creature to open the master collection.", Text("HelpTop(Clone)/Desc"));
 		Assert.Null(Find("CollectionMaster(Clone)"));
 		TapAndWaitGone("HelpTop(Clone)", "HelpTop(Clone)");
 
-		TapAndWaitGone(Book + "Close", "Collection(Clone)");
+		TapAndWaitGone(BookUI + "Close", "Collection(Clone)");
 		Assert.True(Game.WaitUntil(() => Find("Garden(Clone)") != null && Find("Loading(Clone)") == null));
 	}
 
 	[Fact]
-	public void HelpPopupsQueue() {
+	public void HelpPopups() {
 		StartGame();
 		// Pot 0 holds creature 1, harvested once (its second harvest is Senior: event 3), pot 1 a new creature 2 (event 1).
 		Data.PotPlanted[0] = 1;
@@ -89,7 +89,7 @@ public class BookTests : GameTest
 		StartGame();
 		Data.Harvested[0] = 3;
 		OpenBook();
-		Open(Book + "Normal_01", "CollectionDetail(Clone)");
+		Open(BookUI + "Normal_01", "CollectionDetail(Clone)");
 		Assert.Equal("Meadow No.1 Sprout", Text(Detail + "Name"));
 		Assert.Equal("10", Text(Detail + "Value"));
 		Assert.Equal("The youngest; loves sunshine.", Text(Detail + "Desc"));
@@ -118,7 +118,7 @@ public class BookTests : GameTest
 		Data.Harvested[0] = normal;
 		Data.RareHarvested[0] = rare;
 		OpenBook();
-		Open(Book + "Normal_01", "CollectionDetail(Clone)");
+		Open(BookUI + "Normal_01", "CollectionDetail(Clone)");
 		Assert.Equal(grade, Sprite(Detail + "Grade"));
 		Assert.Equal(label, Text(Detail + "Progress"));
 		Assert.Equal(bar, Sprite(Detail + "ProgressBar"));
@@ -132,7 +132,7 @@ public class BookTests : GameTest
 		Data.Harvested[0] = 1;
 		Data.Coin = 100;
 		OpenBook();
-		Open(Book + "Normal_01", "CollectionDetail(Clone)");
+		Open(BookUI + "Normal_01", "CollectionDetail(Clone)");
 		Tap(Detail + "Illust");
 		AnswerYes("Buy this illustration with coins?");
 		Assert.True(Game.WaitUntil(() => Find("CollectionIllrust(Clone)") != null));
@@ -160,7 +160,7 @@ public class BookTests : GameTest
 		Game.Step();
 		TapAndWaitGone(Illust + "Menu/Close", "CollectionIllrust(Clone)");
 		Assert.NotNull(Find("Main(Clone)"));
-		Assert.Equal("UI_icon_illust_unlocked", Sprite(Book + "Normal_01/Illust"));
+		Assert.Equal("UI_icon_illust_unlocked", Sprite(BookUI + "Normal_01/Illust"));
 		Assert.Equal("icon_s1_illust_01", Sprite(Detail + "Illust"));
 		Assert.Null(Find(Detail + "CostInfo"));
 
@@ -177,8 +177,8 @@ public class BookTests : GameTest
 		Data.RareHarvested[0] = 1;
 		Data.Coin = 600;
 		OpenBook();
-		Assert.Equal("1/19", Text(Book + "MasterCount"));
-		Open(Book + "MasterPanel", "CollectionMaster(Clone)");
+		Assert.Equal("1/19", Text(BookUI + "MasterCount"));
+		Open(BookUI + "MasterPanel", "CollectionMaster(Clone)");
 		Assert.Null(Find("Main(Clone)"));
 		Assert.Equal("icon_master_01", Sprite(Master + "Master_01"));
 		Assert.Null(Find(Master + "Master_02"));
@@ -215,10 +215,10 @@ public class BookTests : GameTest
 		(secret ? Data.SecretHarvested : Data.Harvested)[0] = normal;
 		(secret ? Data.RareSecretHarvested : Data.RareHarvested)[0] = rare;
 		OpenBook();
-		Assert.Equal((mastered ? "2" : "1") + "/19", Text(Book + "MasterCount"));
-		Open(Book + "MasterPanel", "CollectionMaster(Clone)");
-		string icon = secret ? "Master_16" : "Master_01";
-		Assert.Equal(mastered ? "icon_master_" + icon.Substring(7) : null, Find(Master + icon) == null ? null : Sprite(Master + icon));
+		Assert.Equal((mastered ? "2" : "1") + "/19", Text(BookUI + "MasterCount"));
+		Open(BookUI + "MasterPanel", "CollectionMaster(Clone)");
+		string id = secret ? "16" : "01";
+		Assert.Equal(mastered ? "icon_master_" + id : null, Find(Master + "Master_" + id) == null ? null : Sprite(Master + "Master_" + id));
 		Assert.Equal("icon_master_02", Sprite(Master + "Master_02"));
 	}
 }
