@@ -63,6 +63,13 @@ public abstract class GameTest : IDisposable
 	/// </summary>
 	protected void StartGame(int language = (int)LanguageLevel.EN, bool tutorialDone = true, string dataPath = null) {
 		Boot(language, tutorialDone, null, dataPath);
+		EnterGame();
+	}
+
+	/// <summary>
+	/// From the title on the screen: tap, game scene, clock synced and init done, loading screen gone.
+	/// </summary>
+	protected static void EnterGame() {
 		Game.Wait(1);
 		Tap("Title/Background");
 		Assert.True(Game.WaitUntil(() => Scene != null && Scene.IsInited, 300), "the game did not start");

@@ -17,10 +17,7 @@ public class StartTests : GameTest
 	// A start that keeps the saved settings, as a second run of the program.
 	static void Restart() {
 		Game.Boot(null, null, 7);
-		Game.Wait(1);
-		Tap("Title/Background");
-		Assert.True(Game.WaitUntil(() => Scene != null && Scene.IsInited), "the game did not start");
-		Game.Wait(2);
+		EnterGame();
 	}
 
 	[Fact]
