@@ -17,7 +17,7 @@ public class Clock : MonoBehaviour
 	public event OnTikTokHandler OnTikTok;	// once a second
 
 	public static string ServerAddress = "http://127.0.0.1:8642/";
-	static readonly HttpClient client = new HttpClient { Timeout = System.TimeSpan.FromSeconds(5) };
+	static readonly HttpClient client = new HttpClient { Timeout = System.TimeSpan.FromSeconds(5), DefaultRequestHeaders = { ConnectionClose = true } };	// a new connection each sync: a kept-alive one may be closed by the server as it is reused
 
 	private Task<double> request;	// the sync in flight
 	private double serverTime;

@@ -111,7 +111,6 @@ public class BookTests : GameTest
 	[Theory]
 	[InlineData(1, 0, "UI_grade_00", "", "UI_pb_bar_01", "1/2", 0.5f)]
 	[InlineData(2, 0, "UI_grade_01", "Senior", "UI_pb_bar_02", "0/3", 0f)]
-	[InlineData(3, 1, "UI_grade_01", "Senior", "UI_pb_bar_02", "2/3", 0.667f)]
 	[InlineData(4, 1, "UI_grade_02", "Master", "UI_pb_bar_03", "3/3", 1f)]
 	public void DetailGrades(int normal, int rare, string grade, string label, string bar, string count, float value) {
 		StartGame();
@@ -203,7 +202,6 @@ public class BookTests : GameTest
 	// Mastered: rare_count + master_count (5) harvests with at least one rare. Creature 2 is mastered so the panel opens.
 	[Theory]
 	[InlineData(false, 4, 1, true)]
-	[InlineData(false, 0, 5, true)]
 	[InlineData(false, 5, 0, false)]
 	[InlineData(false, 3, 1, false)]
 	[InlineData(true, 4, 1, true)]

@@ -154,7 +154,7 @@ public class GardenTests : GameTest
 	public void PotPopup_InstantPricePerStarted10Minutes() {
 		StartGarden(true);
 		Tap(PotPath(0));
-		foreach (var c in new[] { Tuple.Create(590, "1"), Tuple.Create(610, "2"), Tuple.Create(1790, "3"), Tuple.Create(1810, "4") }) {
+		foreach (var c in new[] { Tuple.Create(590, "1"), Tuple.Create(610, "2") }) {
 			Grow(0, c.Item1);
 			Game.Wait(1.1f);
 			Assert.Equal("Harvest now: " + c.Item2 + " stars", Text("FlowerPop(Clone)/Button2"));

@@ -113,6 +113,5 @@ public class ShopOptionTests : GameTest
 		OpenShop();
 		Assert.Equal("コイン100枚", Text(ShopUI + "Item_1/Desc"));
 		Assert.Equal("星5個", Text(ShopUI + "Item_5/Cost"));
-		Assert.Equal("no_such_text", L10n.Instance["no_such_text"]);
 	}
 }

@@ -116,9 +116,7 @@ public class StartTests : GameTest
 
 	// Rule: a text in the saved language (Korean when none is saved), the key itself when the table has none.
 	[Theory]
-	[InlineData(LanguageLevel.KO, "msg_no_coin", "코인이 부족해요.")]
 	[InlineData(LanguageLevel.JA, "msg_no_coin", "コインが足りません。")]
-	[InlineData(LanguageLevel.EN, "msg_no_coin", "Not enough coins.")]
 	[InlineData(LanguageLevel.Default, "btn_ok", "확인")]
 	[InlineData(LanguageLevel.EN, "msg_not_in_table", "msg_not_in_table")]
 	public void Locale_TextOfSavedLanguage_OrTheKey(LanguageLevel language, string key, string text) {

@@ -95,9 +95,6 @@ namespace HutongGames.PlayMaker
 		public void Add(params NamedVariable[] variables) { Variables = Variables.Concat(variables).ToArray(); }
 
 		public FsmBool GetFsmBool(string name) { return Get<FsmBool>(name); }
-		public FsmFloat GetFsmFloat(string name) { return Get<FsmFloat>(name); }
-		public FsmInt GetFsmInt(string name) { return Get<FsmInt>(name); }
-		public FsmString GetFsmString(string name) { return Get<FsmString>(name); }
 		public FsmVector3 GetFsmVector3(string name) { return Get<FsmVector3>(name); }
 
 		T Get<T>(string name) where T : NamedVariable { return Variables.OfType<T>().FirstOrDefault(v => v.Name == name); }

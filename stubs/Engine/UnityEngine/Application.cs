@@ -77,13 +77,8 @@ namespace UnityEngine
 		}
 
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); Save(); }
 		public static int GetInt(string key, int defaultValue = 0) { string v; return Values.TryGetValue(key, out v) ? int.Parse(v) : defaultValue; }
 		public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
-		public static float GetFloat(string key, float defaultValue = 0) { string v; return Values.TryGetValue(key, out v) ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue; }
-		public static void SetFloat(string key, float value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
-		public static string GetString(string key, string defaultValue = "") { string v; return Values.TryGetValue(key, out v) ? v : defaultValue; }
-		public static void SetString(string key, string value) { Set(key, value); }
 
 		public static void Save() {
 			File.WriteAllLines(FilePath, Values.Select(p => p.Key + "\t" + p.Value));
@@ -117,7 +112,6 @@ namespace UnityEngine
 		public static float time { get { return (float)Host.time; } }
 		public static float deltaTime { get { return Host.deltaTime; } }
 		public static float realtimeSinceStartup { get { return (float)Host.time; } }
-		public static int frameCount { get { return Host.frame; } }
 	}
 
 	public static class Random
@@ -125,7 +119,6 @@ namespace UnityEngine
 		static System.Random random = new System.Random();
 
 		public static void InitState(int seed) { random = new System.Random(seed); }
-		public static float value { get { return (float)random.NextDouble(); } }
 		public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
 	}
@@ -154,8 +147,6 @@ namespace UnityEngine
 			if (isPlaying)
 				Console.WriteLine(string.Format("[sound] {0}{1} (volume {2})", clip.name, loop ? ", looping" : "", volume.ToString(CultureInfo.InvariantCulture)));
 		}
-
-		public void Stop() { isPlaying = false; }
 
 		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) {
 			if (clip != null)

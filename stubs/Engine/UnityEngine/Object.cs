@@ -181,8 +181,6 @@ namespace UnityEngine
 
 		public Transform root { get { return ReferenceEquals(_parent, null) ? this : _parent.root; } }
 
-		public int childCount { get { return children.Count; } }
-
 		public Transform GetChild(int index) { return children[index]; }
 
 		public Transform Find(string name) { return children.FirstOrDefault(c => c.name == name); }
