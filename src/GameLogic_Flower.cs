@@ -274,10 +274,9 @@ public class GameLogic_Flower
 		
 		// Cost is charged per started 10-minute block of remaining time. For example, 1500 s
 		// remaining is 25 minutes, which rounds up to 3 doses at GrowthPromoterCost each. When the
-		// pot is already ready the remaining time is zero or less, so the cost is zero or
-		// negative.
+		// pot is already ready the cost is zero.
 		double remains = cached_data.PotStatus[index] - now;
-		int number_of_dose = (int)System.Math.Ceiling((remains / 60) / 10);
+		int number_of_dose = System.Math.Max(0, (int)System.Math.Ceiling((remains / 60) / 10));
 		int cost = ldb.Preference.GrowthPromoterCost * number_of_dose;
 		
 		PaymentManager payment = PaymentManager.GetInstance();

@@ -44,7 +44,7 @@ public class GameLogic_FlowerPop
 				double now = scene_controller.GameClock.TimeStamp;
 				
 				double remains = data.PotStatus[index] - now;
-				int number_of_dose = (int)System.Math.Ceiling((remains / 60) / 10);
+				int number_of_dose = System.Math.Max(0, (int)System.Math.Ceiling((remains / 60) / 10));
 				int cost = ldb.Preference.GrowthPromoterCost * number_of_dose;
 				
 				string t_text = Singleton<L10n>.Instance.Format("lbl_flower_pop_item2_button", cost.FromNumber());

@@ -105,8 +105,8 @@ public class UIBehaviour_CollectionIllrust : MonoBehaviour
 		// other platforms the screen just waits and reports.
 		if (Syderex.Misc.DeviceOS.IsAndroid && !Syderex.Misc.DeviceOS.IsEditor) {
 			string filename = string.Format("{0}.png", Components.Image.spriteName);
-			AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject m_obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+			using (AndroidJavaClass cls_UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+			using (AndroidJavaObject m_obj_Activity = cls_UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
 			using (AndroidJavaObject jo = new AndroidJavaObject("veltalor.util.Screenshot")) {
 				jo.Call("CopyFileToCamera", m_obj_Activity, Application.persistentDataPath, filename);				
 			}

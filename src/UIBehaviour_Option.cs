@@ -26,9 +26,7 @@ public class UIBehaviour_Option : MonoBehaviour
 		// バックキー押下時のイベントハンドラを登録しておく
 		AndroidBackKeyAction androidBackKeyAction = gameObject.AddComponent<AndroidBackKeyAction> ();
 		androidBackKeyAction.OnBackKeyPressed += delegate (object args) {
-			// The back key just closes the window and skips the reload that a language change
-			// needs.
-			Destroy (gameObject);
+			OnCloseButtonClicked ();
 		};
 		
 		languageChanged = false;

@@ -77,7 +77,7 @@ public class ShopOptionTests : GameTest
 		Assert.Same(scene, Scene);
 	}
 
-	// Each tap moves the language 3 → 1 → 2 → 3 (EN, KO, JA, EN), the labels follow at once; closing reloads only when it changed.
+	// Each tap moves the language 3 → 1 → 2 → 3 (EN, KO, JA, EN), the labels follow at once; closing, by button or back key, reloads only when it changed.
 	[Fact]
 	public void LanguageCycle() {
 		StartGame();
@@ -102,6 +102,13 @@ public class ShopOptionTests : GameTest
 		Game.Wait(2);
 		OpenOption();
 		Assert.Equal("소리", Text(OptionUI + "Sound/Text"));
+
+		// The back key closes like the close button, reload included.
+		scene = Scene;
+		Tap(OptionUI + "Language");
+		Game.Wait(1);
+		Host.PressBack();
+		Assert.True(Game.WaitUntil(() => Scene != null && Scene != scene && Scene.IsInited, 120), "the back key did not reload the game scene");
 	}
 
 	[Fact]
