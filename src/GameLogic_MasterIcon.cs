@@ -19,9 +19,8 @@ public class GameLogic_MasterIcon
 			
 			int id = UI.ID - 1;
 			
-			// Ids above 15 are secret creatures, indexed after kMaxMandrakeCount. The check uses
-			// the literal 14, so it only matches when kMaxMandrakeCount is 15.
-			if (id > 14) {
+			// Ids above kMaxMandrakeCount are secret creatures, indexed after the normal ones.
+			if (id >= Const.kMaxMandrakeCount) {
 				int revised = id - Const.kMaxMandrakeCount;
 				if (data.SecretHarvested[revised] + data.RareSecretHarvested[revised] >= (secret_db[revised + 1].MasterCount + secret_db[revised + 1].RareCount) && data.RareSecretHarvested[revised] > 0) {
 					sprite_name = Const.kMasterIcons[UI.ID];

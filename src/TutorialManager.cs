@@ -179,7 +179,7 @@ public class TutorialManager : MonoBehaviour
                     Destroy(uiFlowerPop.gameObject);
                     elem.SetHarvestReady(true);
                     elem.SetTimeInfo(0);
-                    elem.SetFlowerInfo(4);
+                    elem.SetFlowerInfo(UIBehaviour_Flower.FlowerStatus.Full);
                     
                     var controller = SceneController.GetInstance();
                     controller.ShowBoostEffect(elem.gameObject.transform.position);
@@ -208,7 +208,7 @@ public class TutorialManager : MonoBehaviour
                 if (elem.Group == 0 && elem.Index == 1) {
                     elem.SetTimeInfo(Random.Range(30, 3000));
                     elem.SetHarvestReady(false);
-                    elem.SetFlowerInfo(1);
+                    elem.SetFlowerInfo(UIBehaviour_Flower.FlowerStatus.Leaf);
                     
                     var controller = SceneController.GetInstance();
                     controller.ShowCharacterEffect(elem, "s1_normal_00_n", "voice_07");
@@ -216,7 +216,7 @@ public class TutorialManager : MonoBehaviour
                 else if (elem.Group == 1 && elem.Index == 3) {
                     elem.SetTimeInfo(0);
                     elem.SetHarvestReady(true);
-                    elem.SetFlowerInfo(4);
+                    elem.SetFlowerInfo(UIBehaviour_Flower.FlowerStatus.Full);
                 }
             }
         );
@@ -258,7 +258,7 @@ public class TutorialManager : MonoBehaviour
                 if (elem.Group == 1 && elem.Index == 3) {
                     elem.SetTimeInfo(Random.Range(30, 3000));
                     elem.SetHarvestReady(false);
-                    elem.SetFlowerInfo(1);
+                    elem.SetFlowerInfo(UIBehaviour_Flower.FlowerStatus.Leaf);
                     
                     var controller = SceneController.GetInstance();
                     controller.ShowCharacterEffect(elem, "s1_normal_00_n", "voice_11");

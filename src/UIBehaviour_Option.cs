@@ -31,7 +31,7 @@ public class UIBehaviour_Option : MonoBehaviour
 		
 		languageChanged = false;
 		// Remembered so that toggling back to the starting language does not trigger a reload.
-		originalLanguageSetting = Storage.Load ("set_language", 0);
+		originalLanguageSetting = Storage.Load ("set_language", (int)LanguageLevel.Default);
 		
 		loadOptionStatus ();
 	}
@@ -46,7 +46,7 @@ public class UIBehaviour_Option : MonoBehaviour
 		Components.SoundImage.spriteName = sound ? Const.kOptionSoundIcons [0] : Const.kOptionSoundIcons [1];
 
 		// 言語
-		int language = Storage.Load ("set_language", 0);
+		int language = Storage.Load ("set_language", (int)LanguageLevel.Default);
 		// The saved language is an index into kOptionLanguageIcons, so the array must cover 0 to
 		// 3.
 		Components.LanguageImage.spriteName = Const.kOptionLanguageIcons [language];
@@ -88,12 +88,12 @@ public class UIBehaviour_Option : MonoBehaviour
 
 	public void OnLanguageOptionClicked()
 	{
-		int language = Storage.Load ("set_language", 0);
+		int language = Storage.Load ("set_language", (int)LanguageLevel.Default);
 
 		language++;
-		// Cycles 1, 2, 3, 1 and skips 0; a stored 0 becomes 1 on the first click.
-		if (language > 3) {
-			language = 1;
+		// Cycles KO, JA, EN, KO and skips Default; a stored Default becomes KO on the first click.
+		if (language > (int)LanguageLevel.EN) {
+			language = (int)LanguageLevel.KO;
 		}
 		Storage.Save ("set_language", language);
 
