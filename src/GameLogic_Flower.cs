@@ -241,8 +241,7 @@ public class GameLogic_Flower
 					
 					string t_voice = normal_db.Voice.Replace(" ", string.Empty);
 					string[] voices = t_voice.Split(new string[] { "," }, System.StringSplitOptions.RemoveEmptyEntries);
-					int target = Random.Range(0, voices.Length);
-					voice = voices[target];
+					voice = voices[Random.Range(0, voices.Length)];
 				}
 				
 				// Resets the pot to the empty state (-1) so the next UpdateInfo plants a new
@@ -467,7 +466,7 @@ public class GameLogic_Flower
 			// The ratio is the fraction of growth already done. For example, 300 s remaining of
 			// 1200 s gives 0.75, which shows LadybugAndPollen. Above 0.99 no state is set, so the
 			// previous sprite stays.
-			double remnant_ratio = 1.0 - (((double)remains) / (double)data.PotStatusOriginal[index]);
+			double remnant_ratio = 1.0 - (remains / data.PotStatusOriginal[index]);
 			
 			if (remnant_ratio > 0 && remnant_ratio <= 0.25) {
 				UI.SetFlowerInfo(UIBehaviour_Flower.FlowerStatus.Invisible);

@@ -77,7 +77,7 @@ public class GameLogic_MasterCollection
         SceneController scene = SceneController.GetInstance();
         SoundManager.Instance.PlaySfxWith(scene.Sfxs.SwitchScene2);
         scene.SwitchScene.FadeOut(delegate {
-            UIBehaviour_CollectionIllrust ui = scene.ShowUI(scene.UI.CollectionIllrust, false).GetComponent<UIBehaviour_CollectionIllrust>() as UIBehaviour_CollectionIllrust;
+            UIBehaviour_CollectionIllrust ui = scene.ShowUI(scene.UI.CollectionIllrust, false).GetComponent<UIBehaviour_CollectionIllrust>();
             ui.SpriteName = "mastercollection";
             scene.SwitchScene.FadeIn();
         });
