@@ -64,7 +64,7 @@ public class GameLogic_Flower
 	/// Shares the isReduceGrowthTime flag with DoReduceGrowth, so only one of the two reductions
 	/// can be pending at a time.
 	/// </summary>
-	public void DoReduceGrowth2() {
+	public void DoReduceGrowthMini() {
 		lock (lockObject) {
 			if (isReduceGrowthTime) {
 				return;
@@ -72,7 +72,7 @@ public class GameLogic_Flower
 			isReduceGrowthTime = true;
 			Stop = true;
 			
-			UI.StartCoroutine(ReduceGrowthTime2(null));
+			UI.StartCoroutine(ReduceGrowthTimeMini(null));
 		}
 	}
 	
@@ -324,7 +324,7 @@ public class GameLogic_Flower
 	/// <summary>
 	/// A free reduction of GrowthMiniSupplementTime minutes, applied at once with no payment.
 	/// </summary>
-	public IEnumerator ReduceGrowthTime2(object args) {
+	public IEnumerator ReduceGrowthTimeMini(object args) {
 		yield return new WaitForEndOfFrame();
 		SceneController scene = SceneController.GetInstance();
 		SceneController.LocalDatabases ldb = scene.LocalDB;
@@ -466,18 +466,18 @@ public class GameLogic_Flower
 			// The ratio is the fraction of growth already done. For example, 300 s remaining of
 			// 1200 s gives 0.75, which shows LadybugAndPollen. Above 0.99 no state is set, so the
 			// previous sprite stays.
-			double remnant_ratio = 1.0 - (remains / data.PotStatusOriginal[index]);
+			double grown_ratio = 1.0 - (remains / data.PotStatusOriginal[index]);
 			
-			if (remnant_ratio > 0 && remnant_ratio <= 0.25) {
+			if (grown_ratio > 0 && grown_ratio <= 0.25) {
 				UI.SetFlowerInfo(UIBehaviour_Flower.FlowerStatus.Invisible);
 			}
-			else if (remnant_ratio > 0.25 && remnant_ratio <= 0.50) {
+			else if (grown_ratio > 0.25 && grown_ratio <= 0.50) {
 				UI.SetFlowerInfo(UIBehaviour_Flower.FlowerStatus.Leaf);
 			}
-			else if (remnant_ratio > 0.50 && remnant_ratio <= 0.75) {
+			else if (grown_ratio > 0.50 && grown_ratio <= 0.75) {
 				UI.SetFlowerInfo(UIBehaviour_Flower.FlowerStatus.LadybugAndPollen);
 			}
-			else if (remnant_ratio > 0.75 && remnant_ratio <= 0.99) {
+			else if (grown_ratio > 0.75 && grown_ratio <= 0.99) {
 				UI.SetFlowerInfo(UIBehaviour_Flower.FlowerStatus.Bee);
 			}
 		}

@@ -563,9 +563,9 @@ public sealed class SceneController :MonoBehaviour
 			if (target_flower != null) {
 				Vector3 target_position = target_flower.transform.position;
 				GameObject _target = Instantiate(UI.MiniBoost, target_position, new Quaternion()) as GameObject;
-				UIBehaviour_BoostMini _continue_target = _target.GetComponent<UIBehaviour_BoostMini>();
+				UIBehaviour_BoostMini _boost = _target.GetComponent<UIBehaviour_BoostMini>();
 				// The boost is linked to the flower it was placed on.
-				_continue_target.Parent = target_flower;
+				_boost.Parent = target_flower;
 			}
 		}
 	}

@@ -28,7 +28,7 @@ public class UIBehaviour_BoostMini : MonoBehaviour
 	/// The icon is destroyed after one use, so the reduction cannot be applied twice from it.
 	/// </summary>
 	public void OnIconClicked() {
-		Parent.Logic.DoReduceGrowth2();
+		Parent.Logic.DoReduceGrowthMini();
         Destroy(gameObject);
 	}
 }
