@@ -5,7 +5,7 @@ using System.Text.Json;
 using Player;
 using Xunit;
 
-// Jobs 12-17: growth, harvest, the pot popup, growth supplement, instant harvest, short of money.
+// Growth, harvest, the pot popup, growth supplement, instant harvest, short of money.
 public class GardenTests : GameTest
 {
 	static UIBehaviour_Flower Pot(int index) { return Find(string.Format("Garden(Clone)/Flower_{0:D2}", index)).GetComponent<UIBehaviour_Flower>(); }

@@ -7,7 +7,7 @@ using Player;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1-11: title, language, game start, clock, message boxes, fades, back key, wallet, saved progress, tutorial.
+// Title, language, game start, clock, message boxes, fades, back key, wallet, saved progress, tutorial.
 public class StartTests : GameTest
 {
 	static float Alpha(string path) { return Find(path).GetComponent<UIPanel>().alpha; }
